@@ -233,13 +233,14 @@ namespace Melbelor.ZAF.Experiment.UI
 		{
 			// A null variable opens the dialog in add mode. The existing names are passed so the
 			// dialog can reject a name that is already used.
-			NZCMrphUIDlgAddEditMorphologyVariable dlg = new NZCMrphUIDlgAddEditMorphologyVariable(null, Experiment, GetExistingVariableNames());
-
-			if (dlg.ShowDialog() == DialogResult.OK)
+			using (NZCMrphUIDlgAddEditMorphologyVariable dlg = new NZCMrphUIDlgAddEditMorphologyVariable(null, Experiment, GetExistingVariableNames()))
 			{
-				// The grid is not updated here; the experiment raises MorphologyVariablesAdded and
-				// the grid is rebuilt in HandleApplicationEvent.
-				Experiment.AddNewMorphologyVariable(dlg.VariableName, dlg.MorphologyVariableType, dlg.VariableDescription, dlg.NewValues.AsReadOnly());
+				if (dlg.ShowDialog() == DialogResult.OK)
+				{
+					// The grid is not updated here; the experiment raises MorphologyVariablesAdded and
+					// the grid is rebuilt in HandleApplicationEvent.
+					Experiment.AddNewMorphologyVariable(dlg.VariableName, dlg.MorphologyVariableType, dlg.VariableDescription, dlg.NewValues.AsReadOnly());
+				}
 			}
 		}
 
@@ -265,11 +266,12 @@ namespace Melbelor.ZAF.Experiment.UI
             {
                 // The list of existing names includes the variable being edited, so the dialog has
                 // to allow its current name.
-                NZCMrphUIDlgAddEditMorphologyVariable dlg = new NZCMrphUIDlgAddEditMorphologyVariable(variable, Experiment, GetExistingVariableNames());
-
-                if (dlg.ShowDialog() == DialogResult.OK)
+                using (NZCMrphUIDlgAddEditMorphologyVariable dlg = new NZCMrphUIDlgAddEditMorphologyVariable(variable, Experiment, GetExistingVariableNames()))
                 {
-                    Experiment.UpdateMorphologyVariable(variable, dlg.VariableName, dlg.MorphologyVariableType, dlg.VariableDescription, dlg.DeletedValues, dlg.RenamedValues);
+                    if (dlg.ShowDialog() == DialogResult.OK)
+                    {
+                        Experiment.UpdateMorphologyVariable(variable, dlg.VariableName, dlg.MorphologyVariableType, dlg.VariableDescription, dlg.DeletedValues, dlg.RenamedValues);
+                    }
                 }
             }
         }
